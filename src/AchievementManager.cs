@@ -189,17 +189,16 @@ public class AchievementManager : SingletonMonobehaviour<AchievementManager> {
                         GoogleGamesBinding.DoIncrementAchievement (id, delta);
                     }
 
-                    // The cache is updated even when nothing was sent, so the next call works out
-                    // its delta from this value.
-                    ach.SetCurrentSteps (newProg);
-
-                    // Reads the steps after SetCurrentSteps, so this test compares the new value
-                    // with itself; the sound and log fire only if GetCurrentSteps does not return
-                    // the value just set.
+                    // Reads the steps before SetCurrentSteps, so the sound and log fire once, when
+                    // the counter first reaches its total.
                     if (ach.GetCurrentSteps () < ach.GetTotalSteps () && newProg >= ach.GetTotalSteps ()) {
                         SingletonMonobehaviour<AudioManager>.Instance.PlayFX (AchievementSound);
                         FlurryAndroid.logEvent (id + " Achievement Unlocked", false);
                     }
+
+                    // The cache is updated even when nothing was sent, so the next call works out
+                    // its delta from this value.
+                    ach.SetCurrentSteps (newProg);
                 }
             }
         }

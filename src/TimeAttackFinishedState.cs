@@ -151,7 +151,7 @@ public class TimeAttackFinishedState : State
 
     public void OpenFacebook()
     {
-        SingletonMonobehaviour<AnalyticsManager>.Instance.TrackFacebookClicked(SingletonMonobehaviour<GameManager>.Instance.Mode, SingletonMonobehaviour<LevelSettings>.Instance.CurrentLevel.Name, 
+        SingletonMonobehaviour<AnalyticsManager>.Instance.TrackFacebookClicked(SingletonMonobehaviour<SettingsManager>.Instance.CurrentGameMode, SingletonMonobehaviour<LevelSettings>.Instance.CurrentLevel.Name, 
             SingletonMonobehaviour<ScoreManager>.Instance.Score, SingletonMonobehaviour<ScoreManager>.Instance.FoundOrbs, 
             SingletonMonobehaviour<ScoreManager>.Instance.DiamondsFoundInLevel, SingletonMonobehaviour<ScoreManager>.Instance.CurrentTime);
 
@@ -162,7 +162,7 @@ public class TimeAttackFinishedState : State
 
     public void OpenTwitter()
     {
-        SingletonMonobehaviour<AnalyticsManager>.Instance.TrackTwitterClicked(SingletonMonobehaviour<GameManager>.Instance.Mode, SingletonMonobehaviour<LevelSettings>.Instance.CurrentLevel.Name, 
+        SingletonMonobehaviour<AnalyticsManager>.Instance.TrackTwitterClicked(SingletonMonobehaviour<SettingsManager>.Instance.CurrentGameMode, SingletonMonobehaviour<LevelSettings>.Instance.CurrentLevel.Name, 
             SingletonMonobehaviour<ScoreManager>.Instance.Score, SingletonMonobehaviour<ScoreManager>.Instance.FoundOrbs, 
             SingletonMonobehaviour<ScoreManager>.Instance.DiamondsFoundInLevel, SingletonMonobehaviour<ScoreManager>.Instance.CurrentTime);
 
@@ -171,7 +171,7 @@ public class TimeAttackFinishedState : State
 
     public void OpenShareVideo()
     {
-        SingletonMonobehaviour<AnalyticsManager>.Instance.TrackShareVideoClicked(SingletonMonobehaviour<GameManager>.Instance.Mode, SingletonMonobehaviour<LevelSettings>.Instance.CurrentLevel.Name,
+        SingletonMonobehaviour<AnalyticsManager>.Instance.TrackShareVideoClicked(SingletonMonobehaviour<SettingsManager>.Instance.CurrentGameMode, SingletonMonobehaviour<LevelSettings>.Instance.CurrentLevel.Name,
             SingletonMonobehaviour<ScoreManager>.Instance.Score, SingletonMonobehaviour<ScoreManager>.Instance.FoundOrbs,
             SingletonMonobehaviour<ScoreManager>.Instance.DiamondsFoundInLevel, SingletonMonobehaviour<ScoreManager>.Instance.CurrentTime);
 

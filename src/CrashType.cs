@@ -1,0 +1,6 @@
+public enum CrashType
+{
+	Planet,
+	OutOfEnergy,
+	LostInSpace
+}

@@ -1,0 +1,6 @@
+public enum LevelType
+{
+	Normal,
+	LeftBonus,
+	RightBonus
+}

@@ -1,0 +1,6 @@
+public enum OrbId
+{
+	First,
+	Second,
+	Third
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// The other-games page; its store buttons call OtherGamesState.
+/// </summary>
+public class OtherGamesView : GUIView
+{
+}

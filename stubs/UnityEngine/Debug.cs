@@ -1,0 +1,16 @@
+// Stand-in for the Unity engine: Debug, log lines printed to the console.
+using System;
+
+namespace UnityEngine
+{
+	public static class Debug
+	{
+		public static bool isDebugBuild { get { return true; } }
+
+		public static void Log(object message) { Console.WriteLine("[log] " + message); }
+
+		public static void LogWarning(object message) { Console.WriteLine("[warning] " + message); }
+
+		public static void LogError(object message) { Console.WriteLine("[error] " + message); }
+	}
+}
