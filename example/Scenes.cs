@@ -64,6 +64,7 @@ public static class Scenes
 		{
 			Wiring.Add<AdsManager>("AdsManager");
 			Wiring.Add<AnalyticsManager>("AnalyticsManager");
+			Wiring.Add<AchievementManager>("AchievementManager");
 		}
 		Wiring.Add<GameManager>("GameManager");
 		BuildLevelTree();
@@ -99,6 +100,8 @@ public static class Scenes
 		LevelSelectState state = Wiring.Add<LevelSelectState>("LevelSelectState", states);
 		fsm.StartState = state;
 		state.BackgroundPrefab = Wiring.Prefab("GUICameraParticleStars");
+		state.LevelSelectMusic = new AudioClip("LevelSelectMusic", 120);
+		state.StartPlayAtSeconds = 30;
 
 		LevelSelectView view = Wiring.Add<LevelSelectView>("LevelSelectView");
 		state.View = view;
