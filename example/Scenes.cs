@@ -50,13 +50,6 @@ public static class Scenes
 		return made;
 	}
 
-	private static FiniteStateMachine Machine(string name, out Transform states)
-	{
-		FiniteStateMachine fsm = Wiring.Add<FiniteStateMachine>(name);
-		states = fsm.transform;
-		return fsm;
-	}
-
 	private static void BuildMenu()
 	{
 		// the managers that start the game; those kept from an earlier visit aren't made twice
@@ -70,8 +63,8 @@ public static class Scenes
 		BuildLevelTree();
 		GameObject stars = Wiring.Prefab("GUICameraParticleStars");
 
-		Transform states;
-		FiniteStateMachine fsm = Machine("MenuStateMachine", out states);
+		FiniteStateMachine fsm = Wiring.Add<FiniteStateMachine>("MenuStateMachine");
+		Transform states = fsm.transform;
 		MainState main = Wiring.Add<MainState>("MainState", states);
 		ModeState mode = Wiring.Add<ModeState>("ModeState", states);
 		OptionsState options = Wiring.Add<OptionsState>("OptionsState", states);
@@ -95,8 +88,8 @@ public static class Scenes
 		Wiring.Add<GameManager>("GameManager");
 		Level[] tree = BuildLevelTree();
 
-		Transform states;
-		FiniteStateMachine fsm = Machine("LevelSelectStateMachine", out states);
+		FiniteStateMachine fsm = Wiring.Add<FiniteStateMachine>("LevelSelectStateMachine");
+		Transform states = fsm.transform;
 		LevelSelectState state = Wiring.Add<LevelSelectState>("LevelSelectState", states);
 		fsm.StartState = state;
 		state.BackgroundPrefab = Wiring.Prefab("GUICameraParticleStars");
@@ -180,8 +173,8 @@ public static class Scenes
 			planets[i].gameObject.AddComponent<Atmosphere>().CanBeLookedAt = i == 0;
 		}
 
-		Transform states;
-		FiniteStateMachine fsm = Machine("LevelStateMachine", out states);
+		FiniteStateMachine fsm = Wiring.Add<FiniteStateMachine>("LevelStateMachine");
+		Transform states = fsm.transform;
 		AdventureStartState start = Wiring.Add<AdventureStartState>("AdventureStartState", states);
 		AdventureState adventure = Wiring.Add<AdventureState>("AdventureState", states);
 		Wiring.Add<TimeAttackState>("TimeAttackState", states);

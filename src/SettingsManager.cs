@@ -24,29 +24,13 @@ public class SettingsManager : SingletonMonobehaviour<SettingsManager>
 	public bool IsMusicMuted
 	{
 		get { return RejectedPrefs.GetInt(KEY_MUSIC_MUTED) == 1; }
-		set
-		{
-			bool changed = value != IsMusicMuted;
-			RejectedPrefs.SetInt(KEY_MUSIC_MUTED, value ? 1 : 0);
-			if (changed && MusicMutedChanged != null)
-			{
-				MusicMutedChanged(value);
-			}
-		}
+		set { SetMuted(KEY_MUSIC_MUTED, value, MusicMutedChanged); }
 	}
 
 	public bool IsSoundMuted
 	{
 		get { return RejectedPrefs.GetInt(KEY_SOUND_MUTED) == 1; }
-		set
-		{
-			bool changed = value != IsSoundMuted;
-			RejectedPrefs.SetInt(KEY_SOUND_MUTED, value ? 1 : 0);
-			if (changed && SoundMutedChanged != null)
-			{
-				SoundMutedChanged(value);
-			}
-		}
+		set { SetMuted(KEY_SOUND_MUTED, value, SoundMutedChanged); }
 	}
 
 	public static bool IsSlowDevice
@@ -71,6 +55,19 @@ public class SettingsManager : SingletonMonobehaviour<SettingsManager>
 		base.Awake();
 
 		DontDestroyOnLoad(gameObject);
+	}
+	#endregion
+
+	#region Methods
+	// Saves a mute setting and tells the listeners when it changed.
+	private static void SetMuted(string key, bool muted, Action<bool> changed)
+	{
+		bool isChange = (RejectedPrefs.GetInt(key) == 1) != muted;
+		RejectedPrefs.SetInt(key, muted ? 1 : 0);
+		if (isChange && changed != null)
+		{
+			changed(muted);
+		}
 	}
 	#endregion
 }
