@@ -19,6 +19,9 @@ public static class Commands
 		}
 		switch (words[0])
 		{
+		case "send" when words.Length > 4:
+			Call(Find(words[1]), words[2], words);
+			break;
 		case "send":
 			Send(Find(words[1]), words[2], words.Length > 3 ? words[3] : null);
 			break;
@@ -46,6 +49,9 @@ public static class Commands
 			break;
 		case "set":
 			Set(words[1], words[2]);
+			break;
+		case "app" when words[1] == "pause" || words[1] == "resume":
+			Host.Pause(words[1] == "pause");
 			break;
 		case "alert":
 			EtceteraAndroid.AnswerAlert(words[1]);
@@ -93,7 +99,31 @@ public static class Commands
 				}
 			}
 		}
-		target.SendMessage(method, taken == null || taken == typeof(string) ? arg : typeof(Component).IsAssignableFrom(taken) ? Find(arg).GetComponent(taken) : Value(arg, taken));
+		target.SendMessage(method, taken == null ? arg : Value(arg, taken));
+	}
+
+	// `send object method arg arg..`: the method of that name taking as many arguments, on the first of the
+	// object's behaviours that has it, called with each argument turned into its parameter's type.
+	private static void Call(GameObject target, string method, string[] words)
+	{
+		foreach (MonoBehaviour b in target.GetComponentsInChildren<MonoBehaviour>(true))
+		{
+			foreach (MethodInfo m in b.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+			{
+				ParameterInfo[] parameters = m.GetParameters();
+				if (b.gameObject == target && m.Name == method && parameters.Length == words.Length - 3)
+				{
+					object[] args = new object[parameters.Length];
+					for (int i = 0; i < args.Length; i++)
+					{
+						args[i] = Value(words[i + 3], parameters[i].ParameterType);
+					}
+					m.Invoke(b, args);
+					return;
+				}
+			}
+		}
+		throw new ArgumentException(target.name + " has no " + method + " taking " + (words.Length - 3) + " arguments");
 	}
 
 	// `set Type.member value`: a static member, or one of the live (or singleton) object of that type.
@@ -118,8 +148,18 @@ public static class Commands
 		}
 	}
 
+	// A value of type from its text: an object's component by the object's name, `x,y` for a Vector2.
 	private static object Value(string text, Type type)
 	{
+		if (typeof(Component).IsAssignableFrom(type))
+		{
+			return Find(text).GetComponent(type);
+		}
+		string[] xy = text.Split(',');
+		if (type == typeof(Vector2) && xy.Length == 2)
+		{
+			return new Vector2(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture));
+		}
 		if (type.IsArray)
 		{
 			string[] items = text.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
@@ -133,19 +173,30 @@ public static class Commands
 		return type.IsEnum ? Enum.Parse(type, text) : Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
 	}
 
-	// The scene, each state machine's current state and the text of every label on screen.
+	// The scene, each state machine's current state, each active view, what is on screen (labels, sprites,
+	// checkboxes, sliders), what the magnet aims at and each AudioSource playing.
 	private static void Show()
 	{
 		Console.WriteLine("[scene] " + Application.loadedLevelName);
-		foreach (FiniteStateMachine fsm in UnityEngine.Object.FindObjectsOfType(typeof(FiniteStateMachine)))
+		Lines<FiniteStateMachine>("state", fsm => true, fsm => fsm.CurrentState != null ? fsm.CurrentState.name : "none");
+		Lines<GUIView>("view", view => view.enabled, null);
+		Lines<UILabel>("label", label => label.enabled && label.alpha > 0, label => label.text);
+		Lines<UISprite>("sprite", sprite => sprite.enabled && sprite.alpha > 0 && sprite.transform.localScale.x > 0, sprite => sprite.spriteName);
+		Lines<UICheckbox>("checkbox", box => box.enabled, box => box.isChecked ? "checked" : "unchecked");
+		Lines<UICodeCheckbox>("checkbox", box => box.enabled, box => box.FilledSprite.alpha > 0 ? "checked" : "unchecked");
+		Lines<UISlider>("slider", slider => slider.enabled, slider => slider.sliderValue);
+		Lines<LookAtTarget>("aim", part => part.Target != null, part => part.Target.name);
+		Lines<AudioSource>("audio", source => source.isPlaying, source => source.clip.name + ", volume " + source.volume.ToString(CultureInfo.InvariantCulture));
+	}
+
+	// `[kind] object: what` for each component of type T on an active object that shows.
+	private static void Lines<T>(string kind, Func<T, bool> shows, Func<T, object> what) where T : Component
+	{
+		foreach (T c in UnityEngine.Object.FindObjectsOfType(typeof(T)))
 		{
-			Console.WriteLine("[state] " + fsm.name + ": " + (fsm.CurrentState != null ? fsm.CurrentState.name : "none"));
-		}
-		foreach (UILabel label in UnityEngine.Object.FindObjectsOfType(typeof(UILabel)))
-		{
-			if (label.enabled && label.alpha > 0)
+			if (shows(c))
 			{
-				Console.WriteLine("[label] " + label.name + ": " + label.text);
+				Console.WriteLine("[" + kind + "] " + c.name + (what == null ? "" : ": " + Convert.ToString(what(c), CultureInfo.InvariantCulture)));
 			}
 		}
 	}

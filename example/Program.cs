@@ -6,6 +6,15 @@ public static class Program
 {
 	public static void Main()
 	{
+		// the achievements AchievementManager sends, as the service holds them: 100 steps for those it
+		// increments by a progress, 1 for those it only unlocks (ids CgkImI35sfEBEAIQ..)
+		foreach (var (ids, steps) in new[] { ("Ew BQ Bg Bw BA CA CQ Cg Cw DA DQ FA Dg Dw EA EQ", 100), ("Eg AQ Ag Aw", 1) })
+		{
+			foreach (string id in ids.Split(' '))
+			{
+				GoogleGamesBinding.AddAchievement("CgkImI35sfEBEAIQ" + id, steps);
+			}
+		}
 		Scenes.Register();
 		Application.LoadLevel(SceneManager.MenuScene);
 		Host.Step(Commands.Frame);
@@ -18,10 +27,19 @@ public static class Program
 			{
 				Console.WriteLine("> " + line);
 			}
-			if (!Commands.Run(line))
+			try
 			{
-				break;
+				if (!Commands.Run(line))
+				{
+					break;
+				}
+			}
+			catch (Exception e)
+			{
+				Console.WriteLine("[host] " + e.GetBaseException().Message);
 			}
 		}
+		// closing: the live objects are destroyed, as the engine does, so that their OnDestroy runs
+		Host.Reset();
 	}
 }

@@ -129,7 +129,9 @@ public static class Scenes
 		for (int i = 0; i < 3; i++)
 		{
 			UISprite dot = Wiring.Add<UISprite>("Dot" + i, levelLock.DotsLine.transform);
-			dot.gameObject.AddComponent<TweenAlpha>().enabled = false;
+			TweenScale grow = dot.gameObject.AddComponent<TweenScale>();
+			grow.from = Vector3.zero;
+			grow.enabled = false;
 		}
 
 		ModeSprite();
@@ -194,14 +196,30 @@ public static class Scenes
 		timeAttackFinished.View.State = timeAttackFinished;
 
 		Wiring.Add<EnergyManager>("EnergyManager");
-		FingerTutorial tutorial = Wiring.Add<FingerTutorial>("FingerTutorial");
-		tutorial.FingerAnim = Wiring.Animation("FingerAnim", tutorial.transform, "TouchMe");
-		tutorial._fsm = fsm;
-		tutorial._atmospheres = planets;
+		if (settings.IsTutorial)
+		{
+			FingerTutorial tutorial = Wiring.Add<FingerTutorial>("FingerTutorial");
+			tutorial.FingerAnim = Wiring.Animation("FingerAnim", tutorial.transform, "TouchMe");
+			tutorial._fsm = fsm;
+			tutorial._atmospheres = planets;
+		}
 
-		Wiring.Add<MagnetLookAt>("MagnetLookAt");
+		// the magnet on the UFO, its arm resting on the lock below it
+		MagnetLookAt magnet = Wiring.Add<MagnetLookAt>("MagnetLookAt", ufo.transform);
+		magnet.ArmLockLookAt = Wiring.Add("ArmLock", ufo.transform).transform;
+		magnet.ArmLockLookAt.localPosition = new Vector3(0, -100, 0);
+		magnet.Arm = Wiring.Add<LookAtTarget>("Arm", magnet.transform);
+		magnet.Magnet = Wiring.Add<LookAtTarget>("Magnet", magnet.transform);
+		magnet.Arm.Target = magnet.Magnet.Target = magnet.ArmLockLookAt;
 		Wiring.Add<MagnetFeedbackPositioner>("MagnetFeedbackPositioner").Target = ufo.transform;
-		Wiring.Add<CinematicManager>("CinematicManager");
+		// the cinematic bars, a sprite each that grows and fades in
+		CinematicManager bars = Wiring.Add<CinematicManager>("CinematicManager");
+		start.Cinematic = bars;
+		bars.Top = Wiring.Add<UISprite>("TopBar", bars.transform).gameObject.AddComponent<TweenRelativeSize>();
+		bars.Bottom = Wiring.Add<UISprite>("BottomBar", bars.transform).gameObject.AddComponent<TweenRelativeSize>();
+		bars.AlphaTweenTop = bars.Top.gameObject.AddComponent<TweenAlpha>();
+		bars.AlphaTweenBottom = bars.Bottom.gameObject.AddComponent<TweenAlpha>();
+		bars.AlphaTweenTop.from = bars.AlphaTweenBottom.from = 0;
 		Wiring.Add<UISprite>("FingerRingHit").gameObject.AddComponent<FingerRingHit>();
 		ModeSprite();
 

@@ -59,6 +59,15 @@ public class AdventureFinishedState : State
 			scores.GetGameProgress(out diamondsCollected, out diamondsAvailable, out medalsCollected, out medalsAvailable, out completedLevels, out levelsUnlocked, out levelsAvailable, out progress, out highscore);
 			SingletonMonobehaviour<AchievementManager>.Instance.SubmitScore(LeaderboardId.HS1, highscore);
 
+			// The galaxy's progress as the level select shows it: the mean of the orb and diamond shares.
+			SingletonMonobehaviour<AchievementManager>.Instance.Galaxy_Completed(((float)medalsCollected / medalsAvailable + (float)diamondsCollected / diamondsAvailable) / 2);
+			SingletonMonobehaviour<AchievementManager>.Instance.All_Levels_Completed((float)completedLevels / levelsAvailable);
+			SingletonMonobehaviour<AchievementManager>.Instance.All_Orbs_Found((float)medalsCollected / medalsAvailable);
+			for (int i = 0; i < scores.DiamondsFoundInLevel; i++)
+			{
+				SingletonMonobehaviour<AchievementManager>.Instance.Diamond_Collector();
+			}
+
 			SingletonMonobehaviour<AnalyticsManager>.Instance.TrackLevelFinished(scores.Score, scores.FoundOrbs, scores.DiamondsFoundInLevel);
 		}
 

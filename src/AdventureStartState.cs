@@ -1,11 +1,13 @@
 using UnityEngine;
 
 /// <summary>
-/// Level intro: shows the level name while the camera flies over the level, then starts play.
+/// Level intro: shows the level name and the cinematic bars while the camera flies over the level, then
+/// starts play.
 /// </summary>
 public class AdventureStartState : State
 {
 	public AdventureStartView View;
+	public CinematicManager Cinematic;
 
 	public override void Init()
 	{
@@ -17,6 +19,7 @@ public class AdventureStartState : State
 	public override void Enter(State oldState)
 	{
 		View.Open(oldState);
+		Cinematic.Show();
 
 		base.Enter(oldState);
 
@@ -28,6 +31,7 @@ public class AdventureStartState : State
 	public override void Leave(State newState)
 	{
 		View.Close(newState);
+		Cinematic.Hide();
 
 		base.Leave(newState);
 	}

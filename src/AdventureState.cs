@@ -20,6 +20,8 @@ public class AdventureState : State
 
 	private EnergyDisplay _energyDisplay = EnergyDisplay.Normal;
 
+	private int _shownScore;
+
 	public override void Init()
 	{
 		View.Init();
@@ -31,7 +33,8 @@ public class AdventureState : State
 	{
 		View.Open(oldState);
 
-		View.SetScoreText(SingletonMonobehaviour<ScoreManager>.Instance.Score.ToString());
+		_shownScore = SingletonMonobehaviour<ScoreManager>.Instance.Score;
+		View.SetScoreText(_shownScore.ToString());
 		View.SetHighScoreText(SingletonMonobehaviour<LevelSettings>.Instance.CurrentLevel.Highscore);
 
 		base.Enter(oldState);
@@ -46,6 +49,13 @@ public class AdventureState : State
 
 	protected override void OnUpdate()
 	{
+		// Shown only when it changes, as showing it plays the score animation.
+		if (SingletonMonobehaviour<ScoreManager>.Instance.Score != _shownScore)
+		{
+			_shownScore = SingletonMonobehaviour<ScoreManager>.Instance.Score;
+			View.SetScoreText(_shownScore.ToString());
+		}
+
 		if (SingletonMonobehaviour<GameManager>.Instance.IsBackButtonDown)
 		{
 			PauseGame();

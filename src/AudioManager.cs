@@ -36,7 +36,7 @@ public class AudioManager : SingletonMonobehaviour<AudioManager>
 	
 	public AnimationCurve		FadeInCurve				= AnimationCurve.EaseInOut(0, 0, 1, 1);
 	
-	public AnimationCurve		FadeOutCurve			= AnimationCurve.EaseInOut(0, 0, 1, 1);
+	public AnimationCurve		FadeOutCurve			= AnimationCurve.EaseInOut(0, 1, 1, 0);
 	
 	public float				FadeInTime				= 0.5f;
 	

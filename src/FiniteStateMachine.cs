@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Inits every State under it at Start and enters StartState; switching leaves the old state before
-/// entering the new one.
+/// entering the new one. The current state updates once a frame.
 /// </summary>
 public class FiniteStateMachine : MonoBehaviour
 {
@@ -20,6 +20,15 @@ public class FiniteStateMachine : MonoBehaviour
 			_states[i].Init();
 		}
 		SwitchState(StartState);
+	}
+
+	private void Update()
+	{
+		// Once a frame, so a state entered during it starts on the next and doesn't read the same input.
+		if (CurrentState != null)
+		{
+			CurrentState.UpdateState();
+		}
 	}
 
 	public void SwitchState(State newState)

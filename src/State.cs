@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// One state of a FiniteStateMachine found on this object or above it; OnUpdate runs each frame while
-/// it is the machine's current state.
+/// One state of a FiniteStateMachine found on this object or above it; the machine runs its OnUpdate
+/// each frame while it is the current state.
 /// </summary>
 public class State : MonoBehaviour
 {
@@ -28,11 +28,8 @@ public class State : MonoBehaviour
 	{
 	}
 
-	private void Update()
+	public void UpdateState()
 	{
-		if (_fsm != null && _fsm.CurrentState == this)
-		{
-			OnUpdate();
-		}
+		OnUpdate();
 	}
 }

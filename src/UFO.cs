@@ -2,7 +2,8 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// The player's craft: its speed is measured from its movement; a crash is raised, tracked and counted.
+/// The player's craft: its speed is measured from its movement; the one button grabs the atmosphere it is
+/// in with the magnet and lets go; a crash is raised, tracked and counted.
 /// </summary>
 [RequireComponent(typeof(SphereCollider))]
 public class UFO : SingletonMonobehaviour<UFO>
@@ -25,6 +26,10 @@ public class UFO : SingletonMonobehaviour<UFO>
 	private Vector3 _lastPosition;
 
 	private bool _isCharging;
+
+	private MagnetLookAt _magnet;
+
+	private Atmosphere _heldAtmosphere;
 	#endregion
 
 	#region Properties
@@ -45,6 +50,34 @@ public class UFO : SingletonMonobehaviour<UFO>
 	private void Start()
 	{
 		_lastPosition = transform.position;
+		_magnet = GetComponentsInChildren<MagnetLookAt>(true)[0];
+	}
+
+	private void Update()
+	{
+		GameManager game = SingletonMonobehaviour<GameManager>.Instance;
+		if (game.IsOneButtonDown && !IsLocked && !HasFinished)
+		{
+			foreach (Atmosphere atmosphere in FindObjectsOfType(typeof(Atmosphere)))
+			{
+				AnimatedAtmosphere circle = atmosphere.GetComponent<AnimatedAtmosphere>();
+				if (MathUtilities.DoCirclesIntersect(Position, GetComponent<SphereCollider>().radius, circle.Center, circle.Radius))
+				{
+					_heldAtmosphere = atmosphere;
+					_magnet.LookAt(atmosphere);
+					break;
+				}
+			}
+		}
+		if (game.IsOneButtonUp)
+		{
+			_heldAtmosphere = null;
+			_magnet.LockArm();
+		}
+		if (_heldAtmosphere != null && SingletonMonobehaviour<LevelSettings>.Instance.EnergyEnabled)
+		{
+			SingletonMonobehaviour<EnergyManager>.Instance.Consume();
+		}
 	}
 
 	private void LateUpdate()

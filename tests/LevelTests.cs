@@ -18,20 +18,27 @@ public class LevelTests : GameTest
 	private static string Id(LeaderboardId id) => AchievementManager.GetId(id);
 
 	[Fact]
-	public void LevelIntroShowsNameAndSkips()
+	public void LevelIntroShowsNameAndBarsAndSkips()
 	{
 		OpenLevelSelect("Adventure");
 		Run("click ComicButton", "click ComicButton", "wait 0.5");
+		CinematicManager bars = Get<CinematicManager>();
 		Assert.Equal("AdventureStartState", State);
 		Assert.Equal("THE COMIC", Label("LevelNameLabel"));
+		Assert.InRange(bars.Bottom.transform.localScale.y, 10, 60);
+		Assert.InRange(bars.AlphaTweenTop.tweenFactor, 0.1f, 0.9f);
 		Run("wait 0.6");
 		Assert.Equal("AdventureState", State);
+		Run("wait 1");
+		Assert.Equal(0f, bars.Top.transform.localScale.y);
+		Assert.Equal(0f, bars.AlphaTweenBottom.tweenFactor);
 		Run("send AdventureState GoToMenu", "wait 0.1");
 		OpenLevelSelect("TimeAttack");
 		Run("click ComicButton", "click ComicButton", "wait 0.1");
 		Assert.Equal("AdventureStartState", State);
-		Run("send AdventureStartView SkipIntro");
+		Run("send AdventureStartView SkipIntro", "wait 0.2");
 		Assert.Equal("TimeAttackState", State);
+		Assert.Equal(0f, Get<CinematicManager>().Top.transform.localScale.y);
 	}
 
 	[Fact]
@@ -46,6 +53,8 @@ public class LevelTests : GameTest
 		Assert.Equal(0f, hud.HUDOrbs[0].FilledSprite.alpha);
 		Assert.Equal("0", hud.ScoreLabel.text);
 		Assert.Equal("500", hud.BestScoreLabel.text);
+		Run("set ScoreManager.Score 250");
+		Assert.Equal("250", hud.ScoreLabel.text);
 		Assert.False(hud.Multiplier4x.activeSelf);
 		Run("send AdventureView AddMultiplier 4");
 		Assert.True(hud.Multiplier4x.activeSelf);
@@ -136,8 +145,12 @@ public class LevelTests : GameTest
 	public void PauseCountdownStepsInRealTimeAndRestartsOnBack()
 	{
 		Play("Adventure", "Comic");
-		Run("set PauseState.CountdownTime 3", "key Escape", "send PauseState ResumeGame");
+		Run("set PauseState.CountdownTime 3", "key Escape", "wait 1.5");
 		PauseView pause = Get<PauseView>();
+		Assert.Equal("PauseState", State);
+		Assert.True(pause.Buttons.activeSelf);
+		Assert.Equal("", pause.CountdownLabel.text);
+		Run("key Escape");
 		Assert.False(pause.Buttons.activeSelf);
 		Run("wait 0.8");
 		Assert.Equal("", pause.CountdownLabel.text);
@@ -299,43 +312,39 @@ public class LevelTests : GameTest
 	}
 
 	[Fact]
-	public void MagnetAimsAtAtmospheresAndFeedbackFollowsUfo()
+	public void OneButtonGrabsAtmosphereWithMagnetAndUsesEnergy()
 	{
-		Play("Adventure", "Comic");
+		Lv("Level1").HasBeenUnlocked = true;
+		Play("Adventure", "Level1");
 		MagnetLookAt magnet = Get<MagnetLookAt>();
+		EnergyManager energy = Get<EnergyManager>();
 		Transform planet = Commands.Find("Planet1").transform;
-		Run("move MagnetLookAt 1500 -1000", "send MagnetLookAt LookAt Planet1", "wait 0.1");
+		Run("move UFO 5000 0", "press", "wait 0.5", "release");
+		Assert.Equal(100f, energy.Energy);
+		Assert.Same(magnet.ArmLockLookAt, magnet.Magnet.Target);
+		Run("move UFO 1500 -300", "press", "wait 1");
+		Assert.Equal(95f, energy.Energy, 0);
+		Assert.True(Get<AdventureView>().EnergyLevel.sliderValue < 1);
 		Assert.Same(planet, magnet.Arm.Target);
 		Assert.Same(planet, magnet.Magnet.Target);
-		Assert.Equal(90f, magnet.Arm.transform.eulerAngles.z, 1);
 		Assert.Equal(90f, magnet.Magnet.transform.eulerAngles.z, 1);
-		Run("send MagnetLookAt LookAt Planet2");
-		Assert.Null(magnet.Arm.Target);
-		Assert.Null(magnet.Magnet.Target);
-		Run("send MagnetLookAt LockArm");
+		Run("release", "wait 0.5");
+		float released = energy.Energy;
 		Assert.Same(magnet.ArmLockLookAt, magnet.Arm.Target);
-		Assert.Null(magnet.Magnet.Target);
-		Run("move UFO 300 -200", "wait 0.1");
+		Assert.Same(planet, magnet.Magnet.Target);
+		Assert.Equal(-90f, magnet.Arm.transform.eulerAngles.z, 1);
+		Run("set UFO.IsLocked true", "press", "wait 0.5", "release");
+		Assert.Equal(released, energy.Energy);
+		Run("set UFO.IsLocked false", "move UFO -1500 800", "press", "wait 0.1");
+		Assert.Null(magnet.Arm.Target);
+		Assert.True(energy.Energy < released);
+		Run("release", "move UFO 300 -200", "wait 0.1");
 		Assert.Equal(new Vector3(300, -200, 0), Commands.Find("MagnetFeedbackPositioner").transform.position);
-	}
-
-	[Fact]
-	public void CinematicBarsShowAndHide()
-	{
+		Run("send AdventureState GoToMenu", "wait 0.1");
 		Play("Adventure", "Comic");
-		CinematicManager bars = Get<CinematicManager>();
-		Assert.Equal(0f, bars.Top.transform.localScale.y);
-		Run("send CinematicManager Show", "wait 0.5");
-		Assert.InRange(bars.Bottom.transform.localScale.y, 10, 60);
-		Run("wait 0.6");
-		Assert.Equal(72f, bars.Top.transform.localScale.y, 2);
-		Assert.Equal(72f, bars.Bottom.transform.localScale.y, 2);
-		Assert.Equal(1f, bars.AlphaTweenTop.tweenFactor);
-		Assert.Equal(1f, bars.AlphaTweenBottom.tweenFactor);
-		Run("send CinematicManager Hide", "wait 1.1");
-		Assert.Equal(0f, bars.Top.transform.localScale.y);
-		Assert.Equal(0f, bars.Bottom.transform.localScale.y);
-		Assert.Equal(0f, bars.AlphaTweenTop.tweenFactor);
+		Run("move UFO 1500 0", "press", "wait 0.5");
+		Assert.Equal("Planet1", Get<MagnetLookAt>().Magnet.Target.name);
+		Assert.Equal(100f, Get<EnergyManager>().Energy);
 	}
 
 	[Fact]

@@ -78,6 +78,22 @@ public class ServiceTests : GameTest
 	}
 
 	[Fact]
+	public void AdventureResultsSendGameProgressAchievements()
+	{
+		string[] ids = { Galaxy, "CgkImI35sfEBEAIQBQ", "CgkImI35sfEBEAIQBw", "CgkImI35sfEBEAIQCw", "CgkImI35sfEBEAIQDA" };
+		foreach (string id in ids)
+		{
+			GoogleGamesBinding.AddAchievement(id, 100);
+		}
+		Commands.Find("Level1").GetComponent<Level>().HasBeenUnlocked = true;
+		Run("send MainView OnLoginClicked");
+		Play("Adventure", "Level1");
+		Run("set ScoreManager.DiamondsFoundInLevel 3", "set ScoreManager.FoundOrbs First,Third", "send LevelStateMachine SwitchState AdventureFinishedState");
+		// 2 of 15 orbs and 3 of 150 diamonds, 1 of 6 levels; 3 diamonds of the first two tiers' 10 and 100
+		Assert.Equal(new[] { 8, 17, 13, 30, 3 }, ids.Select(Steps));
+	}
+
+	[Fact]
 	public void AdsShowOnThirdPlayFifthRestartAndMenu()
 	{
 		OpenLevelSelect("Adventure");
@@ -154,7 +170,10 @@ public class ServiceTests : GameTest
 		Run("wait 0.1");
 		Assert.True(one.isPlaying && two.isPlaying);
 		Assert.InRange(one.time, 30, 30.2);
-		Run("wait 1");
+		float fading = two.volume;
+		Run("wait 0.3");
+		Assert.InRange(two.volume, 0.05f, fading - 0.2f);
+		Run("wait 0.7");
 		Assert.False(two.isPlaying);
 		Assert.Equal(1, one.volume, 2);
 

@@ -80,6 +80,15 @@ namespace UnityEngine
 				Load();
 		}
 
+		// The app going to the background (true) or coming back (false): OnApplicationPause to every live behaviour.
+		public static void Pause(bool paused)
+		{
+			foreach (var g in objects.ToArray())
+				foreach (var c in g.comps.ToArray())
+					if (c is MonoBehaviour b && Runs(b))
+						Call(b, "OnApplicationPause", paused);
+		}
+
 		// A fresh world: live objects destroyed with their callbacks, then everything else dropped.
 		public static void Reset()
 		{
