@@ -58,10 +58,11 @@ public class UFO : SingletonMonobehaviour<UFO>
 		GameManager game = SingletonMonobehaviour<GameManager>.Instance;
 		if (game.IsOneButtonDown && !IsLocked && !HasFinished)
 		{
+			float radius = GetComponent<SphereCollider>().radius;
 			foreach (Atmosphere atmosphere in FindObjectsOfType(typeof(Atmosphere)))
 			{
 				AnimatedAtmosphere circle = atmosphere.GetComponent<AnimatedAtmosphere>();
-				if (MathUtilities.DoCirclesIntersect(Position, GetComponent<SphereCollider>().radius, circle.Center, circle.Radius))
+				if (MathUtilities.DoCirclesIntersect(Position, radius, circle.Center, circle.Radius))
 				{
 					_heldAtmosphere = atmosphere;
 					_magnet.LookAt(atmosphere);

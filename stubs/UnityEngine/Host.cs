@@ -83,10 +83,9 @@ namespace UnityEngine
 		// The app going to the background (true) or coming back (false): OnApplicationPause to every live behaviour.
 		public static void Pause(bool paused)
 		{
-			foreach (var g in objects.ToArray())
-				foreach (var c in g.comps.ToArray())
-					if (c is MonoBehaviour b && Runs(b))
-						Call(b, "OnApplicationPause", paused);
+			foreach (var b in Behaviours(true))
+				if (Runs(b))
+					Call(b, "OnApplicationPause", paused);
 		}
 
 		// A fresh world: live objects destroyed with their callbacks, then everything else dropped.
