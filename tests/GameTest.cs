@@ -32,6 +32,7 @@ public abstract class GameTest : IDisposable
 	{
 		int exceptions = Host.Exceptions;
 		Host.Reset();
+		exceptions += Host.Exceptions;
 		if (Directory.Exists(prefs))
 		{
 			Directory.Delete(prefs, true);

@@ -20,7 +20,7 @@ namespace UnityEngine
 
 		public static bool QuitRequested;
 
-		// Exceptions printed since the last Reset.
+		// Exceptions printed since the last Reset began: after a Reset, those raised while closing.
 		public static int Exceptions;
 
 		public static IEnumerable<GameObject> Objects { get { return objects.FindAll(g => g.InScene); } }
@@ -88,10 +88,14 @@ namespace UnityEngine
 					Call(b, "OnApplicationPause", paused);
 		}
 
-		// A fresh world: live objects destroyed with their callbacks, then everything else dropped.
+		// A fresh world: live objects destroyed with their callbacks, newest first so that the level's own go
+		// before those kept across loads, then everything else dropped.
 		public static void Reset()
 		{
-			foreach (var g in objects.ToArray())
+			Exceptions = 0;
+			var live = objects.ToArray();
+			Array.Reverse(live);
+			foreach (var g in live)
 				if (g.transform.parent == null && g.InScene)
 					DestroyNow(g);
 			foreach (var g in objects.ToArray())
@@ -103,7 +107,6 @@ namespace UnityEngine
 			pendingLevel = null;
 			frame = 0;
 			QuitRequested = false;
-			Exceptions = 0;
 			Application.loadedLevelName = "";
 			Application.loadedLevel = -1;
 			Application.OpenedURLs.Clear();
