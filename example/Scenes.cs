@@ -202,6 +202,12 @@ public static class Scenes
 			tutorial.FingerAnim = Wiring.Animation("FingerAnim", tutorial.transform, "TouchMe");
 			tutorial._fsm = fsm;
 			tutorial._atmospheres = planets;
+			// the finger and its prompt, a sprite each that the tutorial fades
+			Wiring.Fill(tutorial);
+			foreach (WidgetAlpha sprite in tutorial.AllSprites)
+			{
+				sprite.gameObject.AddComponent<UISprite>().spriteName = "Finger";
+			}
 		}
 
 		// the magnet on the UFO, its arm resting on the lock below it

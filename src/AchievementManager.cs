@@ -196,9 +196,9 @@ public class AchievementManager : SingletonMonobehaviour<AchievementManager> {
                         FlurryAndroid.logEvent (id + " Achievement Unlocked", false);
                     }
 
-                    // The cache is updated even when nothing was sent, so the next call works out
-                    // its delta from this value.
-                    ach.SetCurrentSteps (newProg);
+                    // The cache only rises, as the service's steps do, so the next call works out
+                    // its delta from the steps already sent.
+                    ach.SetCurrentSteps (Mathf.Max (newProg, ach.GetCurrentSteps ()));
                 }
             }
         }

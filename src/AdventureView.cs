@@ -205,7 +205,7 @@ public class AdventureView : GUIView
 		// The HUD orb is shown and its sound played only after the flight finishes.
 		yield return StartCoroutine(OrbAnimation[index].Move(from, to));
 		
-		isHUDOrbMoving = false;
+		isHUDOrbMoving = movingOrb != orb;
 		
 		ShowOrb(index, true);
 		SingletonMonobehaviour<AudioManager>.Instance.PlayFX(OrbCollected);

@@ -283,6 +283,11 @@ public class AudioManager : SingletonMonobehaviour<AudioManager>
 			time += Time.deltaTime;
 			source.volume = FadeOutCurve.Evaluate(time/FadeOutTime);
 			yield return null;
+			// PlayMusic took this player back and plays it, so the fade-out must not pause it.
+			if (source == _currentMusicPlayer && IsPlayingMusic && !SettingsManager.Instance.IsMusicMuted)
+			{
+				yield break;
+			}
 		}
 		// Pause rather than Stop, and clearing the clip frees the player for the next PlayMusic.
 		source.Pause();
@@ -300,6 +305,31 @@ public class AudioManager : SingletonMonobehaviour<AudioManager>
 		else
 		{
 			NGUITools.soundVolume = 1.0f;
+		}
+		
+		// Looping voices and the energy player are paused while muted and play on when unmuted.
+		for (int i = 0; i < MaxNumContinuousPools; i++)
+		{
+			if (!continuousSources[i].IsFree)
+			{
+				PauseWhileMuted(continuousSources[i].Source, muted);
+			}
+		}
+		if (_energyfxPlayer.clip != null)
+		{
+			PauseWhileMuted(_energyfxPlayer, muted);
+		}
+	}
+	
+	private void PauseWhileMuted( AudioSource source, bool muted )
+	{
+		if (muted)
+		{
+			source.Pause();
+		}
+		else
+		{
+			source.Play();
 		}
 	}
 	
@@ -392,9 +422,9 @@ public class AudioManager : SingletonMonobehaviour<AudioManager>
 		
 		for (int i = 0; i < fxSources.Length; i++)
 		{
-			// A top priority request takes the first voice that is free or not itself top
-			// priority, cutting off whatever it plays.
-			if (fxSources[i].IsFree || (topPriority && !fxSources[i].TopPriority))
+			// A top priority request takes the first free voice, or, with none free, the first that
+			// is not itself top priority, cutting off whatever it plays.
+			if (fxSources[i].IsFree || (topPriority && !fxSources[i].TopPriority && !System.Array.Exists(fxSources, s => s.IsFree)))
 			{
 				fxSources[i].IsFree = false;
 				fxSources[i].Duration = clip.length;

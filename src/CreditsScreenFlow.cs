@@ -25,9 +25,12 @@ public class CreditsScreenFlow : MonoBehaviour {
     }
     
     void OnEnable() {
-        // Resumes the scroll fraction from the panel's current height when re-enabled; if
-        // EndDistance equals startY this divides by zero.
-        time = (PanelToScroll.localPosition.y - startY) / (EndDistance - startY);
+        // Resumes the scroll fraction from the panel's current height when re-enabled mid-scroll;
+        // the first enable comes before Start, so the scroll starts at 0. If EndDistance equals
+        // startY this divides by zero.
+        if (isScrolling) {
+            time = (PanelToScroll.localPosition.y - startY) / (EndDistance - startY);
+        }
     }
 
     void Update() {

@@ -131,6 +131,10 @@ public class FingerTutorial : MonoBehaviour {
             FingerAnim.Play("TouchMe");
             
             StopAllCoroutines();
+            for (int i = 0; i < AllSprites.Length; i++) {
+                // A fade-out cut short leaves its override on, which would hide the fade-in.
+                AllSprites[i].overrride = false;
+            }
             StartCoroutine(ChangeAlpha(0, 1, 0.7f));
         }
     }

@@ -146,8 +146,9 @@ public class FreeFollowCamera : SingletonMonobehaviour<FreeFollowCamera> {
         var startPos = FlyOverStart.position;
         FollowDirect(FlyOverStart);
         OverrideOrthographicSize(FlyOverOrthographicSize);
-        // The time counter is a field, so SkipLevelFlyOver can jump it to the end; it is never
-        // reset, so a second fly-over runs only one frame.
+        // The time counter is a field, so SkipLevelFlyOver can jump it to the end; each fly-over
+        // starts it at zero.
+        _flyOverTime = 0;
         while (_flyOverTime <= FlyOverDuration) {
             _flyOverTime += Time.deltaTime;
             // Moves the fly-over anchor itself from its start toward the clamped craft position;
@@ -175,6 +176,7 @@ public class FreeFollowCamera : SingletonMonobehaviour<FreeFollowCamera> {
         // View half-extents: orthographic size is half the height, times aspect for half the
         // width.
         orthoBounds.extents = new Vector3(_camera.orthographicSize * AspectRatio, _camera.orthographicSize, 0);
+        isWideScreen = GalaxyBoundery.bounds.extents.x < orthoBounds.extents.x;
         orthoBounds.center = pos;
         var returnValue = pos;
         if (!isWideScreen)

@@ -221,6 +221,18 @@ public class LevelSelectTests : GameTest
 		Run("key Escape", "wait 0.2");
 		Assert.Equal("Menu", Application.loadedLevelName);
 		Assert.Equal("end", FlurryAndroid.Events.Last(e => e.Name == "Credits View Time").Kind);
+
+		// a panel that starts below the screen scrolls from there
+		Host.RegisterScene(SceneManager.CreditsScene, () =>
+		{
+			CreditsScreenFlow credits = Wiring.Add<CreditsScreenFlow>("CreditsScreenFlow");
+			Wiring.Fill(credits);
+			credits.PanelToScroll.localPosition = new Vector3(0, -600, 0);
+			credits.EndDistance = 2400;
+			Wiring.Wake();
+		});
+		Run("send MainView OnOptionsClicked", "wait 1.1", "send OptionsState OpenCredits", "wait 45");
+		Assert.InRange(Get<CreditsScreenFlow>().PanelToScroll.localPosition.y, 850, 950);
 	}
 
 	[Fact]

@@ -279,6 +279,9 @@ public class LevelTests : GameTest
 		Run("move UFO 1300 0", "wait 0.8");
 		Assert.Equal(0.1f, Time.timeScale, 3);
 		Assert.All(tutorial.AllSprites, s => Assert.Equal(1f, s.alpha));
+		// left and entered again during the fade-out: the fade-in shows
+		Run("move UFO 0 0", "wait 0.3", "move UFO 1300 0", "wait 0.8");
+		Assert.All(tutorial.AllSprites, s => Assert.Equal(1f, s.GetComponent<UISprite>().alpha));
 		Run("set UFO.IsLocked true", "press", "wait 0.4");
 		Assert.All(tutorial.AllSprites, s => Assert.Equal(1f, s.alpha));
 		Run("wait 0.9");

@@ -69,7 +69,7 @@ public class ServiceTests : GameTest
 		Assert.Equal(0, Steps(Galaxy));
 		Run("send AchievementManager Galaxy_Completed 0.4", "send AchievementManager Galaxy_Completed 0", "send AchievementManager Galaxy_Completed 0.55");
 		Assert.Equal(55, Steps(Galaxy));
-		Run("send AchievementManager Galaxy_Completed 0.3");
+		Run("send AchievementManager Galaxy_Completed 0.3", "send AchievementManager Galaxy_Completed 0.55");
 		Assert.Equal(55, Steps(Galaxy));
 		Run("send AchievementManager Galaxy_Completed 1", "send AchievementManager Galaxy_Completed 1");
 		Assert.Equal(100, Steps(Galaxy));
@@ -206,7 +206,15 @@ public class ServiceTests : GameTest
 		Assert.False(energy.isPlaying);
 
 		Pause("GoToMenu");
-		Run("send MainView OnOptionsClicked", "wait 1.1", "click SoundToggle", "click MusicToggle", "wait 1", "key Escape");
+		Audio.PlayContinuesFX(one, loops[0]);
+		bool Looping() => Audio.GetComponentsInChildren<AudioSource>(true).Any(s => s.isPlaying && s.clip == loops[0]);
+		Run("send MainView OnOptionsClicked", "wait 1.1", "click MusicToggle", "wait 0.1", "click MusicToggle", "wait 0.1", "click MusicToggle", "wait 0.1", "click MusicToggle", "wait 1");
+		Assert.True(Audio.IsPlayingMusic && (one.isPlaying || two.isPlaying));
+		Run("click SoundToggle");
+		Assert.False(Looping());
+		Run("click SoundToggle");
+		Assert.True(Looping());
+		Run("click SoundToggle", "click MusicToggle", "wait 1", "key Escape");
 		Assert.Equal(0, NGUITools.soundVolume);
 		Assert.Equal(0, Voices(Get<OptionsState>().SwitchMenu));
 		Assert.False(Audio.IsPlayingMusic || one.isPlaying || two.isPlaying);

@@ -25,9 +25,14 @@ namespace UnityEngine
 
 		public static IEnumerable<GameObject> Objects { get { return objects.FindAll(g => g.InScene); } }
 
-		// Scene index = order of registration.
+		// Scene index = order of registration; a name registered again gets the new builder.
 		public static void RegisterScene(string name, Action build)
 		{
+			if (sceneNames.Contains(name))
+			{
+				builders[sceneNames.IndexOf(name)] = build;
+				return;
+			}
 			sceneNames.Add(name);
 			builders.Add(build);
 		}
