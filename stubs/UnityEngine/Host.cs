@@ -28,9 +28,10 @@ namespace UnityEngine
 		// Scene index = order of registration; a name registered again gets the new builder.
 		public static void RegisterScene(string name, Action build)
 		{
-			if (sceneNames.Contains(name))
+			int index = sceneNames.IndexOf(name);
+			if (index >= 0)
 			{
-				builders[sceneNames.IndexOf(name)] = build;
+				builders[index] = build;
 				return;
 			}
 			sceneNames.Add(name);
