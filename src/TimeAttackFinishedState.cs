@@ -23,12 +23,12 @@ public class TimeAttackFinishedState : State
 		// re-entering from elsewhere does not award diamonds twice.
 		if(oldState is TimeAttackState)
 		{
-		    float bT = SingletonMonobehaviour<LevelSettings>.Instance.CurrentLevel.BestTime;
-            float t = SingletonMonobehaviour<ScoreManager>.Instance.CurrentTime;
+		    float bestTime = SingletonMonobehaviour<LevelSettings>.Instance.CurrentLevel.BestTime;
+            float time = SingletonMonobehaviour<ScoreManager>.Instance.CurrentTime;
 
             // A zero best time counts as no record; a time equal to the best also gets the badge,
             // so the best appears already updated with this run.
-            if (t < bT || Mathf.Approximately(bT, 0.0f) || Mathf.Approximately(bT, t))
+            if (time < bestTime || Mathf.Approximately(bestTime, 0.0f) || Mathf.Approximately(bestTime, time))
             {
                 View.ShowHighscoreBadge(true);
             }
@@ -42,26 +42,26 @@ public class TimeAttackFinishedState : State
             StartCoroutine(PlayerMusicIn(1.7f));
 
             SingletonMonobehaviour<UFO>.Instance.HasFinished = true;
-            SingletonMonobehaviour<ScoreManager>.Instance.AddDiamondsToWallet((SingletonMonobehaviour<ScoreManager>.Instance.DiamondsFoundInLevel));
+            SingletonMonobehaviour<ScoreManager>.Instance.AddDiamondsToWallet(SingletonMonobehaviour<ScoreManager>.Instance.DiamondsFoundInLevel);
 
-            int rateUsTimes, rateUsStarsTimes, maxRateUs;
-            int helpTimes, helpInTimes;
-            int timesLostGame, timesWonGame;
+            int diamondsCollected, diamondsAvailable, medalsCollected;
+            int medalsAvailable, completedLevels;
+            int levelsUnlocked, levelsAvailable;
             float totalTimeTimeAttack;
-            int score;
-            SingletonMonobehaviour<ScoreManager>.Instance.GetGameProgress(out rateUsTimes, out rateUsStarsTimes, out maxRateUs,
-                    out helpTimes, out helpInTimes, out timesLostGame, out timesWonGame, out totalTimeTimeAttack, out score);
+            int highscore;
+            SingletonMonobehaviour<ScoreManager>.Instance.GetGameProgress(out diamondsCollected, out diamondsAvailable, out medalsCollected,
+                    out medalsAvailable, out completedLevels, out levelsUnlocked, out levelsAvailable, out totalTimeTimeAttack, out highscore);
 
-            // The total time is submitted only when the two rate counters match and some time has
+            // The total time is submitted only when every diamond is collected and some time has
             // accumulated.
-            if (rateUsTimes == rateUsStarsTimes && totalTimeTimeAttack > 0.0f)
+            if (diamondsCollected == diamondsAvailable && totalTimeTimeAttack > 0.0f)
             {
                 SingletonMonobehaviour<AchievementManager>.Instance.SubmitTime(LeaderboardId.TA1, totalTimeTimeAttack);
             }
 
             if (SingletonMonobehaviour<LevelSettings>.Instance.TimeAttackLeaderboard != LeaderboardId.None)
             {
-                SingletonMonobehaviour<AchievementManager>.Instance.SubmitTime(SingletonMonobehaviour<LevelSettings>.Instance.TimeAttackLeaderboard, t);
+                SingletonMonobehaviour<AchievementManager>.Instance.SubmitTime(SingletonMonobehaviour<LevelSettings>.Instance.TimeAttackLeaderboard, time);
             }
             else
             {
@@ -69,9 +69,9 @@ public class TimeAttackFinishedState : State
                 Debug.LogError("The leadeboard for level " + Application.loadedLevelName + " is None. Which shouldn't be happening.");
             }
 
-            SingletonMonobehaviour<AchievementManager>.Instance.SubmitScore(LeaderboardId.ATS, score);
+            SingletonMonobehaviour<AchievementManager>.Instance.SubmitScore(LeaderboardId.ATS, highscore);
 
-            SingletonMonobehaviour<AnalyticsManager>.Instance.TrackLevelFinished(t);
+            SingletonMonobehaviour<AnalyticsManager>.Instance.TrackLevelFinished(time);
 		}
 
         View.Open(oldState);
