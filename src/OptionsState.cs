@@ -51,13 +51,11 @@ public class OptionsState : State
 
         LogoutButton.SetActive(SingletonMonobehaviour<AchievementManager>.Instance.IsLoggedIn);
 
-        string version = BundleVersionBindings.BundleVersion;
-
         // Alert results arrive through a static event; unsubscribing in Leave keeps a reset
         // confirmation from firing after leaving this screen.
         EtceteraAndroidManager.alertButtonClickedEvent += OnAlertButtonClickedEvent;
 
-        View.SetVersion(version);
+        View.SetVersion(BundleVersionBindings.BundleVersion);
 
         base.Enter(oldState);
     }
@@ -163,14 +161,13 @@ public class OptionsState : State
         bool isSoundMuted = SingletonMonobehaviour<SettingsManager>.Instance.IsSoundMuted;
         bool isMusicMuted = SingletonMonobehaviour<SettingsManager>.Instance.IsMusicMuted;
         bool isVideoRecEnabled = SingletonMonobehaviour<SocialManager>.Instance.IsVideoRecordingEnabled;
-        // Despite its name this holds the disabled flag and is written back unchanged.
-        bool isICloudEnabled = RejectedPrefs.IsICloudDisabled;
+        bool isICloudDisabled = RejectedPrefs.IsICloudDisabled;
 
         // reset everything
         RejectedPrefs.DeleteAll();
 
         //restore our settings as its nog part of the progress
-        RejectedPrefs.IsICloudDisabled = isICloudEnabled;
+        RejectedPrefs.IsICloudDisabled = isICloudDisabled;
         SingletonMonobehaviour<SettingsManager>.Instance.IsSoundMuted = isSoundMuted;
         SingletonMonobehaviour<SettingsManager>.Instance.IsMusicMuted = isMusicMuted;
         SingletonMonobehaviour<SocialManager>.Instance.IsVideoRecordingEnabled = isVideoRecEnabled;
