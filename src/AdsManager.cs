@@ -56,13 +56,12 @@ public class AdsManager : SingletonMonobehaviour<AdsManager>
     {
         if (AreAdsSupported)
         {
-            // Hooked to the show event despite the handler's name: a new ad is cached for the same
-            // location as soon as one appears.
-            ChartBoostAndroidManager.didShowInterstitialEvent += didDismissInterstitialEvent;
+            // A new ad is cached for the same location as soon as one appears.
+            ChartBoostAndroidManager.didShowInterstitialEvent += didShowInterstitialEvent;
         }
     }
 
-    private void didDismissInterstitialEvent(string obj)
+    private void didShowInterstitialEvent(string obj)
     {
         ChartBoostAndroid.cacheInterstitial(CurrentAdLocation);
     }
@@ -71,7 +70,7 @@ public class AdsManager : SingletonMonobehaviour<AdsManager>
     {
         if (AreAdsSupported)
         {
-            ChartBoostAndroidManager.didShowInterstitialEvent -= didDismissInterstitialEvent;
+            ChartBoostAndroidManager.didShowInterstitialEvent -= didShowInterstitialEvent;
         }
     }
 
