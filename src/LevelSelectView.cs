@@ -61,9 +61,9 @@ public class LevelSelectView : GUIView
 		
 		SingletonMonobehaviour<ScoreManager>.Instance.GetGameProgress(out diamondsCollected, out diamondsAvailable, out medalsCollected, out medalsAvailable, out completedLevels, out levelsUnlocked, out levelsAvailable, out progress, out highscore);
 		
-		float medalPercent = (float)medalsCollected/(float)medalsAvailable;	//Percentage of the available medals that has been collected
+		float medalPercent = (float)medalsCollected/medalsAvailable;	//Percentage of the available medals that has been collected
 		
-		float diamondPercent = (float)diamondsCollected/(float)diamondsAvailable;	//Percentallly how many of the available diamonds has been collected
+		float diamondPercent = (float)diamondsCollected/diamondsAvailable;	//Percentallly how many of the available diamonds has been collected
 		
 		// Average of the two ratios, e.g. 10 of 40 medals (0.25) and 150 of 200 diamonds (0.75)
 		// give 0.5, shown as "50%".

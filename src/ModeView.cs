@@ -83,9 +83,9 @@ public class ModeView : GUIView
 		
 		SingletonMonobehaviour<ScoreManager>.Instance.GetGameProgress(out diamondsCollected, out diamondsAvailable, out medalsCollected, out medalsAvailable, out completedLevels, out levelsUnlocked, out levelsAvailable, out progress, out highscore);
 		
-		float diamondPercent = (float)diamondsCollected/(float)diamondsAvailable;	//Percentallly how many of the available diamonds has been collected
+		float diamondPercent = (float)diamondsCollected/diamondsAvailable;	//Percentallly how many of the available diamonds has been collected
 		
-		float medalPercent = (float)medalsCollected/(float)medalsAvailable;	//Percentage of the available medals that has been collected
+		float medalPercent = (float)medalsCollected/medalsAvailable;	//Percentage of the available medals that has been collected
 		
 		// Same average as in LevelSelectView, e.g. 0.75 and 0.25 give 50%.
 		float progessPercentage = (diamondPercent + medalPercent) / 2;
