@@ -60,9 +60,10 @@ public class AdventureFinishedState : State
 			SingletonMonobehaviour<AchievementManager>.Instance.SubmitScore(LeaderboardId.HS1, highscore);
 
 			// The galaxy's progress as the level select shows it: the mean of the orb and diamond shares.
-			SingletonMonobehaviour<AchievementManager>.Instance.Galaxy_Completed(((float)medalsCollected / medalsAvailable + (float)diamondsCollected / diamondsAvailable) / 2);
+			float medalPercent = (float)medalsCollected / medalsAvailable;
+			SingletonMonobehaviour<AchievementManager>.Instance.Galaxy_Completed((medalPercent + (float)diamondsCollected / diamondsAvailable) / 2);
 			SingletonMonobehaviour<AchievementManager>.Instance.All_Levels_Completed((float)completedLevels / levelsAvailable);
-			SingletonMonobehaviour<AchievementManager>.Instance.All_Orbs_Found((float)medalsCollected / medalsAvailable);
+			SingletonMonobehaviour<AchievementManager>.Instance.All_Orbs_Found(medalPercent);
 			for (int i = 0; i < scores.DiamondsFoundInLevel; i++)
 			{
 				SingletonMonobehaviour<AchievementManager>.Instance.Diamond_Collector();
