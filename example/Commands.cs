@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Reflection;
 using UnityEngine;
@@ -89,14 +90,11 @@ public static class Commands
 			return;
 		}
 		Type taken = null;
-		foreach (MonoBehaviour b in target.GetComponentsInChildren<MonoBehaviour>(true))
+		foreach (var (b, m) in Methods(target, method, 1))
 		{
-			foreach (MethodInfo m in b.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+			if (taken != typeof(string))
 			{
-				if (b.gameObject == target && m.Name == method && m.GetParameters().Length == 1 && taken != typeof(string))
-				{
-					taken = m.GetParameters()[0].ParameterType;
-				}
+				taken = m.GetParameters()[0].ParameterType;
 			}
 		}
 		target.SendMessage(method, taken == null ? arg : Value(arg, taken));
@@ -106,24 +104,33 @@ public static class Commands
 	// object's behaviours that has it, called with each argument turned into its parameter's type.
 	private static void Call(GameObject target, string method, string[] words)
 	{
+		foreach (var (b, m) in Methods(target, method, words.Length - 3))
+		{
+			ParameterInfo[] parameters = m.GetParameters();
+			object[] args = new object[parameters.Length];
+			for (int i = 0; i < args.Length; i++)
+			{
+				args[i] = Value(words[i + 3], parameters[i].ParameterType);
+			}
+			m.Invoke(b, args);
+			return;
+		}
+		throw new ArgumentException(target.name + " has no " + method + " taking " + (words.Length - 3) + " arguments");
+	}
+
+	// The methods of that name taking count arguments, on each of the object's own behaviours.
+	private static IEnumerable<(MonoBehaviour, MethodInfo)> Methods(GameObject target, string method, int count)
+	{
 		foreach (MonoBehaviour b in target.GetComponentsInChildren<MonoBehaviour>(true))
 		{
 			foreach (MethodInfo m in b.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
 			{
-				ParameterInfo[] parameters = m.GetParameters();
-				if (b.gameObject == target && m.Name == method && parameters.Length == words.Length - 3)
+				if (b.gameObject == target && m.Name == method && m.GetParameters().Length == count)
 				{
-					object[] args = new object[parameters.Length];
-					for (int i = 0; i < args.Length; i++)
-					{
-						args[i] = Value(words[i + 3], parameters[i].ParameterType);
-					}
-					m.Invoke(b, args);
-					return;
+					yield return (b, m);
 				}
 			}
 		}
-		throw new ArgumentException(target.name + " has no " + method + " taking " + (words.Length - 3) + " arguments");
 	}
 
 	// `set Type.member value`: a static member, or one of the live (or singleton) object of that type.
